@@ -1,0 +1,10 @@
+/// <summary>
+/// The kinds of loot picked up during the weekly event.
+/// </summary>
+public enum CollectableItem
+{
+    Ammo,
+    Medkit,
+    Scrap,
+    Fuel
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The game's currencies.
+/// </summary>
+public enum InGameCurrencies
+{
+    Coins,
+    Gems,
+    Fuel
+}

@@ -58,7 +58,7 @@ public class WeeklyEventBarricadeLevelsStorage {
 
     private WeeklyEventBarricadeLevel GetCurrentLevelData() {
         // Levels past the end of the list reuse the last entry.
-        return levels[currentLevel < levels.Count ? currentLevel : levels.Count - 1];
+        return levels[currentLevel <= levels.Count ? currentLevel - 1 : levels.Count - 1];
     }
 
     public string GetWave() {

@@ -69,6 +69,7 @@ namespace ZALDATO
             adsController = new AndroidJavaObject("com.example.trand.myapplication.MyAdsController");
             CallAdsJavaRunable();    
             CallInitInterstitial();        
+            CallInitBanner(false);
 
         }
 

@@ -69,7 +69,7 @@ public class PVPServer
 
     public void GetStatus(GetStatusCallback callback)
     {
-        JObject response = new JObject();
+        JObject body = new JObject();
         JObject data = new JObject();
         data.Add("Coins", MoneyManager.Instance.Coins);
         data.Add("Rk", RankStorage.Instance.PlayerLevel);
@@ -82,7 +82,7 @@ public class PVPServer
             data.Add("Deck", PVPManager.Instance.GetDeckInfoForPVPServer());
             data.Add("Bus", BusManager.Instance.GetBusInfoForPVPServer());
         }
-        response.Add("Data", data);
+        body.Add("Data", data);
 
         Action<JObject> action = delegate(JObject obj)
         {
@@ -121,12 +121,12 @@ public class PVPServer
             }
             callback(room, deck, statusCode, statusData);
         };
-        DoRequest(CommandType.GetStatus, response, action);
+        DoRequest(CommandType.GetStatus, body, action);
     }
 
     public void BeginFightUser(string rivalGcid, BeginFightUserCallback callback)
     {
-        JObject response = new JObject
+        JObject body = new JObject
         (
             new JProperty("Data", new JObject
             (
@@ -157,12 +157,12 @@ public class PVPServer
             }
             callback(room, deck, bus);
         };
-        DoRequest(CommandType.BeginFightUser, response, action);
+        DoRequest(CommandType.BeginFightUser, body, action);
     }
 
     public void EndFightUser(string rivalGcid, EndFightUserCallback callback)
     {
-        JObject response = new JObject
+        JObject body = new JObject
         (
             new JProperty("Data", new JObject
             (
@@ -183,12 +183,12 @@ public class PVPServer
             }
             callback(room);
         };
-        DoRequest(CommandType.EndFightUser, response, action);
+        DoRequest(CommandType.EndFightUser, body, action);
     }
 
     public void BeginFightRoom(BeginFightRoomCallback callback)
     {
-        JObject response = new JObject();
+        JObject body = new JObject();
 
         Action<JObject> action = delegate(JObject obj)
         {
@@ -231,7 +231,7 @@ public class PVPServer
             }
             callback(userIds, nicks, decks, buses, defeated, instaPromoteWins);
         };
-        DoRequest(CommandType.BeginFightRoom, response, action);
+        DoRequest(CommandType.BeginFightRoom, body, action);
     }
 
     /// <summary>
@@ -239,7 +239,7 @@ public class PVPServer
     /// </summary>
     public void EndFightRoom([NotNull] string[] defeated, Action<Room, int> callback)
     {
-        JObject response = new JObject
+        JObject body = new JObject
         (
             new JProperty("Data", new JObject
             (
@@ -267,7 +267,7 @@ public class PVPServer
             }
             callback(room, statusCode);
         };
-        DoRequest(CommandType.EndFightRoom, response, action);
+        DoRequest(CommandType.EndFightRoom, body, action);
     }
 
     private void DoRequest(CommandType cmd, JObject body, Action<JObject> callback)
@@ -319,11 +319,10 @@ public class PVPServer
 
     private IEnumerator CoRequest(JObject body, Action<JObject> callback)
     {
-        UnityWebRequest request;
         JObject response = null;
         try
         {
-            using(request = new UnityWebRequest(GetServerUrl(), UnityWebRequest.kHttpVerbPOST))
+            using(UnityWebRequest request = new UnityWebRequest(GetServerUrl(), UnityWebRequest.kHttpVerbPOST))
             {
                 // Stored so OnAuthenticationChanged can abort it. The finally block clears it
                 // after completion, abort or exception.

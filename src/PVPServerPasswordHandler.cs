@@ -201,10 +201,10 @@ public class PVPServerPasswordHandler : ISaveable
     {
         // Drops the pass when a different player signs in. A sign-out leaves the pass and its
         // player id in place.
-        bool skipTasks =
+        bool otherPlayerSignedIn =
             LeaderboardService.Instance.IsAuthenticated &&
             !string.Equals(userId, LeaderboardService.Instance.PlayerId, StringComparison.Ordinal);
-        if (skipTasks)
+        if (otherPlayerSignedIn)
         {
             password = string.Empty;
             userId = string.Empty;

@@ -67,14 +67,14 @@ namespace ZALDATO
             currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"); 
             context = currentActivity.Call<AndroidJavaObject>("getApplicationContext");
             adsController = new AndroidJavaObject("com.example.trand.myapplication.MyAdsController");
-            CallAdsJavaRunable();    
+            CallInitVideoReward();    
             CallInitInterstitial();        
             CallInitBanner(false);
 
         }
 
 
-        void CallAdsJavaRunable()
+        void CallInitVideoReward()
         {
             adsController.Call("initVideoReward","YOUR_REWARDED_AD_UNIT_ID",currentActivity);
         }

@@ -5,19 +5,14 @@ public class WeeklyEventBarricadeLevelsStorage {
 
 	public delegate void BarricadeLevelDelegate(int level);
 
-	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-	private BarricadeLevelDelegate barricadeLevelUpped = delegate(int level) {};
-	public event BarricadeLevelDelegate BarricadeLevelUpped {
-		add { barricadeLevelUpped += value; }
-		remove { barricadeLevelUpped -= value; }
-	}
+	public event BarricadeLevelDelegate BarricadeLevelUpped = delegate(int level) {};
 
     private int currentLevel = 1;
     public int CurrentLevel {
         get { return currentLevel; }
         private set {
             currentLevel = value;
-            barricadeLevelUpped(currentLevel);
+            BarricadeLevelUpped(currentLevel);
         }
     }
 
